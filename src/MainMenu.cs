@@ -930,9 +930,9 @@ public class MainMenu : MonoBehaviour
             m_HighscoresSkin.label.alignment = TextAnchor.LowerRight;
             m_HighscoresSkin.label.wordWrap = false;
 
-            // The rank column counts 1 up when sorted and Length - i down otherwise. With 25 rows
-            // and no sorting, row 0 reads 25.
-            if (m_HighscoresSort)
+            // The rank column counts 1 up unsorted and Length - i down when sorted, so each score
+            // keeps its rank. With 25 rows and no sorting, row 0 (the top score) reads 1.
+            if (!m_HighscoresSort)
             {
                 GUI.Label(new Rect(0 * m_WidthScale, (m_HighscoresOffset + 100 * i + 20f) * m_HeightScale, 52f * m_WidthScale, 53f * m_HeightScale), (i + 1).ToString(), m_HighscoresSkin.label);
             }
