@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -7,8 +6,6 @@ using Xunit;
 
 public class MenuTests : PlayerTest
 {
-    static string Today => DateTime.Now.ToString("MMMM d, yyyy", CultureInfo.InvariantCulture);
-
     static string[] Column(string show, int x)
     {
         return Regex.Matches(show, "Label \"([^\"]*)\" \\(" + x + ", ").Select(m => m.Groups[1].Value).ToArray();

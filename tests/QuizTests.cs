@@ -1,5 +1,3 @@
-using System;
-using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -249,7 +247,7 @@ public class QuizTests : PlayerTest
         int slot = Enumerable.Range(0, 25).First(i => 2500 - 100 * i < score);
         int[] kept = Enumerable.Range(0, 24).Select(i => 2500 - 100 * i).ToArray();
         Assert.Equal(kept.Take(slot).Append(score).Concat(kept.Skip(slot)), Table("Head"));
-        Assert.Equal(DateTime.Now.ToString("MMMM d, yyyy", CultureInfo.InvariantCulture), PlayerPrefs.GetString(slot + "_Highscores_Head_Date"));
+        Assert.Equal(Today, PlayerPrefs.GetString(slot + "_Highscores_Head_Date"));
         Assert.Equal(2500 - 100 * 24, Table("Upper")[24]);
 
         s.Do("click 360 530", "wait 0.1");

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -51,6 +52,8 @@ public sealed class Session
 public abstract class PlayerTest : IDisposable
 {
     readonly string m_Folder = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+
+    protected static string Today => DateTime.Now.ToString("MMMM d, yyyy", CultureInfo.InvariantCulture);
 
     protected Session Start()
     {

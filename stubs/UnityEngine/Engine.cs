@@ -40,6 +40,7 @@ namespace UnityEngine
             PlayerPrefs.Load();
             Running = true;
             Load(scene);
+            GUI.Begin(scene);
         }
 
         /// <summary>
