@@ -7,11 +7,9 @@ public class GirderTests : PlayerTest
     /// <summary>
     /// Flash Cards, Head, Back: MainMenu makes a girder from the prefab on the way back.
     /// </summary>
-    const string MakeGirder = "click 360 930|click 360 730|click 360 1130|wait 0.05";
-
     static Session Made(Session s)
     {
-        s.Do(MakeGirder.Split('|'));
+        s.Do("click 360 930", "click 360 730", "click 360 1130", "wait 0.05");
         return s;
     }
 
