@@ -845,25 +845,25 @@ public class Game : MonoBehaviour
     /// </summary>
     void Use5050()
     {
-        int rand = Random.Range( 1, 4 );
+        int rand = Random.Range( 1, 5 );
 
         // Answers are 1-based here to match m_CorrectAnswer after NextQuestion's final increment,
         // so rand is compared directly against it.
         while( rand == m_CorrectAnswer )
         {
-            rand            = Random.Range( 1, 4 );
+            rand            = Random.Range( 1, 5 );
         }
 
         m_Answers[rand-1]   = string.Empty;
 
-        rand                = Random.Range( 1, 4 );
+        rand                = Random.Range( 1, 5 );
 
         // The second removal must skip the correct answer and the slot already blanked. Otherwise
         // only one wrong answer would disappear.
         while( rand == m_CorrectAnswer || m_Answers[rand-1] == string.Empty )
         {
             // Without this loop both removed answers could land on the same slot.
-            rand            = Random.Range( 1, 4 );
+            rand            = Random.Range( 1, 5 );
         }
         m_Answers[rand-1]   = string.Empty;
     }

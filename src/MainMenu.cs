@@ -391,6 +391,9 @@ public class MainMenu : MonoBehaviour
                 if (Input.GetKeyUp(KeyCode.Escape))
                 {
                     m_State = State.Options;
+                    GameObject leGirder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
+                    leGirder.name = "Girder";
+                    leGirder.tag = "Girder";
                 }
                 // Credits move up at m_CreditsScrollRate design pixels per second. Once the whole
                 // credits texture has left the top (y <= -height), they restart from
@@ -411,6 +414,9 @@ public class MainMenu : MonoBehaviour
                 if (Input.GetKeyUp(KeyCode.Escape))
                 {
                     m_State = State.FlashCardsSelect;
+                    GameObject leGirder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
+                    leGirder.name = "Girder";
+                    leGirder.tag = "Girder";
                 }
                 break;
             case State.HighScoresSelect:
@@ -423,6 +429,9 @@ public class MainMenu : MonoBehaviour
                 if (Input.GetKeyUp(KeyCode.Escape))
                 {
                     m_State = State.HighScoresSelect;
+                    GameObject leGirder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
+                    leGirder.name = "Girder";
+                    leGirder.tag = "Girder";
                 }
                 // Clamps the list between its top position, 180, and the point where the last rows
                 // are in view. With 25 rows the lower bound is 180 - (25 - 10) * 100 = -1320, so
@@ -1046,6 +1055,8 @@ public class MainMenu : MonoBehaviour
     void LoadHighscores()
     {
         string suffix = "_Highscores_";
+        // Scores come back in stored order, so the sort flag starts unflipped with them.
+        m_HighscoresSort = false;
 
         switch (m_HighscoresSelect)
         {

@@ -89,6 +89,13 @@ public class MenuTests : PlayerTest
         }
         Assert.Contains("Label \"- Main Menu -\"", s.Do("wait 0.1", "show"));
 
+        // Escape out of a full-screen view brings the girder back as its Back button does.
+        foreach ((string screen, string view) in new[] { ("click 360 930", "click 360 730"), ("click 360 1030", "click 360 730"), ("click 360 830", "click 360 1030") })
+        {
+            string show = s.Do(screen, view, "key Escape", "wait 0.1", "show", "click 360 1130");
+            Assert.Single(Regex.Matches(show, "object Girder"));
+        }
+
         s.Do("click 673 1230");
         Assert.False(Engine.Running);
         Assert.Contains("\"RenderSplashScreen\":1", SavedPrefs());
@@ -157,6 +164,11 @@ public class MenuTests : PlayerTest
         show = s.Do("click 31 140", "wait 0.1", "show");
         Assert.Equal(Enumerable.Range(0, 25).Select(i => (100 + 100 * i).ToString()), Column(show, 546));
         Assert.Equal(Enumerable.Range(1, 25).Select(i => (26 - i).ToString()), Column(show, 0));
+
+        // Opening a region again reloads the stored order, so the ranks count from its top score.
+        show = s.Do("click 673 1230", "click 360 730", "wait 0.1", "show");
+        Assert.Equal("2500", Column(show, 546)[0]);
+        Assert.Equal(Enumerable.Range(1, 25).Select(i => i.ToString()), Column(show, 0));
     }
 
     [Fact]
