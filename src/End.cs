@@ -65,18 +65,18 @@ public class End : MonoBehaviour
         }
 
         // Set the volume.
-        float m_MusicSystemVolume = PlayerPrefs.GetFloat("MusicVolume");
-        float m_SFXSystemVolume = PlayerPrefs.GetFloat("SFXVolume");
+        float musicVolume = PlayerPrefs.GetFloat("MusicVolume");
+        float sfxVolume = PlayerPrefs.GetFloat("SFXVolume");
 
         for (int i = 0; i < m_MusicAudioSources.Length; i++) 
         {
             // Stored volumes are on a 0-100 scale while AudioSource.volume takes 0-1, so 75
             // becomes 0.75. A missing key reads as 0 and mutes the source.
-            m_MusicAudioSources[i].volume = m_MusicSystemVolume / 100;
+            m_MusicAudioSources[i].volume = musicVolume / 100;
         }
         for (int i = 0; i < m_SfxAudioSources.Length; i++) 
         {
-            m_SfxAudioSources[i].volume = m_SFXSystemVolume / 100;
+            m_SfxAudioSources[i].volume = sfxVolume / 100;
         }
 
         // Play some music.
@@ -113,10 +113,10 @@ public class End : MonoBehaviour
             // end up in 4..24 and slot 3 is then overwritten below.
             for (int k = m_LocalHighscores.Length - 1; k > selectionIndex; k--)
             {
-                LocalHighscoresContainer hscon = m_LocalHighscores[k];
+                LocalHighscoresContainer temp = m_LocalHighscores[k];
 
                 m_LocalHighscores[k] = m_LocalHighscores[k - 1];
-                m_LocalHighscores[k - 1] = hscon;
+                m_LocalHighscores[k - 1] = temp;
             }
 
             // Get Date
@@ -286,27 +286,27 @@ public class End : MonoBehaviour
         // The key is the slot index followed by this suffix, e.g. slot 4 of Head reads
         // "4_Highscores_Head_Date" and "4_Highscores_Head_Score", matching the keys written in
         // Start. An unknown BoneType leaves the suffix as "_Highscores_" alone.
-        string path = "_Highscores_";
+        string suffix = "_Highscores_";
         switch(PlayerPrefs.GetString("BoneType"))
         {
             case "Head":
             {
-                path += "Head";
+                suffix += "Head";
                 break;
             }
             case "Upper":
             {
-                path += "Upper";
+                suffix += "Upper";
                 break;
             }
             case "Lower":
             {
-                path += "Lower";
+                suffix += "Lower";
                 break;
             }
             case "All":
             {
-                path += "All";
+                suffix += "All";
                 break;
             }
         }
@@ -315,8 +315,8 @@ public class End : MonoBehaviour
         {
             // Missing keys give an empty date and a score of 0, so a first round beats any empty
             // slot with a score above zero.
-            m_LocalHighscores[i].date = PlayerPrefs.GetString("" + i + path + "_Date");
-            m_LocalHighscores[i].score = PlayerPrefs.GetInt("" + i + path + "_Score");
+            m_LocalHighscores[i].date = PlayerPrefs.GetString("" + i + suffix + "_Date");
+            m_LocalHighscores[i].score = PlayerPrefs.GetInt("" + i + suffix + "_Score");
         }
     }
 
@@ -327,7 +327,7 @@ public class End : MonoBehaviour
             // Create an instance of StreamReader to read from a file.
             using(StreamReader sr = new StreamReader(_Filename, System.Text.Encoding.Default))
             {
-                int charIndex = 0;
+                int index = 0;
 
                 // Read the first line of the file.
                 string line = sr.ReadLine();
@@ -348,8 +348,8 @@ public class End : MonoBehaviour
                             // which replaces every entry.
                             local.score = int.Parse(data[i]);
                             local.date = data[i + 1];
-                            m_LocalHighscores[charIndex] = local;
-                            charIndex++;
+                            m_LocalHighscores[index] = local;
+                            index++;
                         }
                     }
                 }

@@ -179,17 +179,17 @@ public class Girder : MonoBehaviour
 		if (m_fIdleTimer <= 0.0f)
 		{
 			// Pick a new direction
-			int numbertimestoWave = Random.Range(0, 3);
+			int randomWaypoint = Random.Range(0, 3);
 			// Random.Range on ints leaves out the top bound, so this is 0, 1 or 2 and matches the
 			// Waypoints values LEFT, MIDDLE and RIGHT; rolling the current waypoint means a wave
 			// instead of a move.
-			if ((int)m_ToWaypoint == numbertimestoWave)
+			if ((int)m_ToWaypoint == randomWaypoint)
 			{
 				ChangeState(State.WAVING);
 			}
 			else
 			{
-				m_ToWaypoint = (Waypoints)numbertimestoWave;
+				m_ToWaypoint = (Waypoints)randomWaypoint;
 				ChangeState(State.LEAVING_TURNING);
 			}
 		}

@@ -144,21 +144,21 @@ public class MainMenu : MonoBehaviour
             PlayerPrefs.SetInt("FirstTimePlaying", 1);
             for (int i = 0; i < m_LocalHighscores.Length; i++)
             {
-                string[] m_Months;
+                string[] months;
 
-                m_Months = new string[12];
-                m_Months[0] = "January";
-                m_Months[1] = "February";
-                m_Months[2] = "March";
-                m_Months[3] = "April";
-                m_Months[4] = "May";
-                m_Months[5] = "June";
-                m_Months[6] = "July";
-                m_Months[7] = "August";
-                m_Months[8] = "September";
-                m_Months[9] = "October";
-                m_Months[10] = "November";
-                m_Months[11] = "December";
+                months = new string[12];
+                months[0] = "January";
+                months[1] = "February";
+                months[2] = "March";
+                months[3] = "April";
+                months[4] = "May";
+                months[5] = "June";
+                months[6] = "July";
+                months[7] = "August";
+                months[8] = "September";
+                months[9] = "October";
+                months[10] = "November";
+                months[11] = "December";
 
                 System.DateTime date;
                 date = System.DateTime.Now;
@@ -166,7 +166,7 @@ public class MainMenu : MonoBehaviour
                 string dateString;
                 // DateTime.Month runs from 1 to 12, hence the -1 to index the zero-based month
                 // table.
-                dateString = m_Months[date.Month - 1] + " " + date.Day + ", " + date.Year;
+                dateString = months[date.Month - 1] + " " + date.Day + ", " + date.Year;
                 int defaultScore;
                 // Scores descend by row. With 25 rows, i = 0 gives 2500 and i = 24 gives 100.
                 defaultScore = (m_LocalHighscores.Length - i) * 100;
@@ -362,9 +362,9 @@ public class MainMenu : MonoBehaviour
                         // a full-screen view (credits, flash cards, highscores) opens and
                         // recreated with the same name and tag on the way back, because
                         // FindGameObjectWithTag locates it by tag.
-                        GameObject leGirder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
-                        leGirder.name = "Girder";
-                        leGirder.tag = "Girder";
+                        GameObject girder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
+                        girder.name = "Girder";
+                        girder.tag = "Girder";
                     }
                     m_SplashScreenTimer = m_SplashScreenShowTime;
                 }
@@ -391,9 +391,9 @@ public class MainMenu : MonoBehaviour
                 if (Input.GetKeyUp(KeyCode.Escape))
                 {
                     m_State = State.Options;
-                    GameObject leGirder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
-                    leGirder.name = "Girder";
-                    leGirder.tag = "Girder";
+                    GameObject girder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
+                    girder.name = "Girder";
+                    girder.tag = "Girder";
                 }
                 // Credits move up at m_CreditsScrollRate design pixels per second. Once the whole
                 // credits texture has left the top (y <= -height), they restart from
@@ -414,9 +414,9 @@ public class MainMenu : MonoBehaviour
                 if (Input.GetKeyUp(KeyCode.Escape))
                 {
                     m_State = State.FlashCardsSelect;
-                    GameObject leGirder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
-                    leGirder.name = "Girder";
-                    leGirder.tag = "Girder";
+                    GameObject girder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
+                    girder.name = "Girder";
+                    girder.tag = "Girder";
                 }
                 break;
             case State.HighScoresSelect:
@@ -429,9 +429,9 @@ public class MainMenu : MonoBehaviour
                 if (Input.GetKeyUp(KeyCode.Escape))
                 {
                     m_State = State.HighScoresSelect;
-                    GameObject leGirder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
-                    leGirder.name = "Girder";
-                    leGirder.tag = "Girder";
+                    GameObject girder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
+                    girder.name = "Girder";
+                    girder.tag = "Girder";
                 }
                 // Clamps the list between its top position, 180, and the point where the last rows
                 // are in view. With 25 rows the lower bound is 180 - (25 - 10) * 100 = -1320, so
@@ -729,9 +729,9 @@ public class MainMenu : MonoBehaviour
         {
             m_State = State.Options;
             m_AudioSources[3].Play();
-            GameObject leGirder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
-            leGirder.name = "Girder";
-            leGirder.tag = "Girder";
+            GameObject girder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
+            girder.name = "Girder";
+            girder.tag = "Girder";
         }
 
         // Header and footer are redrawn here because the credits texture was drawn over the ones
@@ -860,9 +860,9 @@ public class MainMenu : MonoBehaviour
         {
             m_State = State.FlashCardsSelect;
             m_AudioSources[3].Play();
-            GameObject leGirder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
-            leGirder.name = "Girder";
-            leGirder.tag = "Girder";
+            GameObject girder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
+            girder.name = "Girder";
+            girder.tag = "Girder";
         }
 
         GUI.DrawTexture(new Rect(206 * m_WidthScale, 1111 * m_HeightScale, 78 * m_WidthScale, 38 * m_HeightScale), m_BackButtonArrow);
@@ -967,9 +967,9 @@ public class MainMenu : MonoBehaviour
         {
             m_State = State.HighScoresSelect;
             m_AudioSources[3].Play();
-            GameObject leGirder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
-            leGirder.name = "Girder";
-            leGirder.tag = "Girder";
+            GameObject girder = (GameObject)GameObject.Instantiate(m_GirderPrefab);
+            girder.name = "Girder";
+            girder.tag = "Girder";
         }
 
         if (GUI.Button(new Rect(104 * m_WidthScale, 1204 * m_HeightScale, 100 * m_WidthScale, 52 * m_HeightScale), string.Empty, m_MainMenuSkin.GetStyle("Button1")))
@@ -996,13 +996,13 @@ public class MainMenu : MonoBehaviour
         // Sort indicator is flipped vertically when unsorted. Sorted, it draws at y = 100 with
         // height 80. Unsorted, it draws at y = 180 with height -80, covering the same area upside
         // down.
-        int height = 100;
-        int incrementer = 80;
+        int indicatorY = 100;
+        int indicatorHeight = 80;
 
         if (m_HighscoresSort == false)
         {
-            height += incrementer;
-            incrementer *= -1;
+            indicatorY += indicatorHeight;
+            indicatorHeight *= -1;
         }
 
         if (GUI.Button(new Rect(0 * m_WidthScale, 100 * m_HeightScale, 62 * m_WidthScale, 80 * m_HeightScale), string.Empty, m_MainMenuSkin.GetStyle("Button4")))
@@ -1018,7 +1018,7 @@ public class MainMenu : MonoBehaviour
             m_AudioSources[2].Play();
         }
 
-        GUI.DrawTexture(new Rect(0 * m_WidthScale, height * m_HeightScale, 62 * m_WidthScale, incrementer * m_HeightScale), m_HighscoresTextures[11]);
+        GUI.DrawTexture(new Rect(0 * m_WidthScale, indicatorY * m_HeightScale, 62 * m_WidthScale, indicatorHeight * m_HeightScale), m_HighscoresTextures[11]);
 
         GUI.DrawTexture(new Rect(62 * m_WidthScale, 100 * m_HeightScale, 660 * m_WidthScale, 80 * m_HeightScale), m_HighscoresTextures[5]);
 
@@ -1090,17 +1090,17 @@ public class MainMenu : MonoBehaviour
     {
         try
         {
-            string m_Line;
-            StreamReader m_Reader = new StreamReader(_Filename, System.Text.Encoding.Default);
+            string line;
+            StreamReader reader = new StreamReader(_Filename, System.Text.Encoding.Default);
 
-            using (m_Reader)
+            using (reader)
             {
                 int index = 0;
-                m_Line = m_Reader.ReadLine();
-                if (m_Line != null)
+                line = reader.ReadLine();
+                if (line != null)
                 {
                     // "\t"[0] is the tab character, used for Split's char overload.
-                    string[] tokens = m_Line.Split("\t"[0]);
+                    string[] tokens = line.Split("\t"[0]);
                     if (tokens.Length > 0)
                     {
                         LocalHighscoresContainer temp;
@@ -1115,34 +1115,34 @@ public class MainMenu : MonoBehaviour
                     }
                 }
 
-                m_Reader.Close();
+                reader.Close();
             }
         }
         catch (System.Exception)
         {
             Debug.Log("Some shit broke");
-            string[] m_Months;
+            string[] months;
 
-            m_Months = new string[12];
-            m_Months[0] = "January";
-            m_Months[1] = "February";
-            m_Months[2] = "March";
-            m_Months[3] = "April";
-            m_Months[4] = "May";
-            m_Months[5] = "June";
-            m_Months[6] = "July";
-            m_Months[7] = "August";
-            m_Months[8] = "September";
-            m_Months[9] = "October";
-            m_Months[10] = "November";
-            m_Months[11] = "December";
+            months = new string[12];
+            months[0] = "January";
+            months[1] = "February";
+            months[2] = "March";
+            months[3] = "April";
+            months[4] = "May";
+            months[5] = "June";
+            months[6] = "July";
+            months[7] = "August";
+            months[8] = "September";
+            months[9] = "October";
+            months[10] = "November";
+            months[11] = "December";
 
             for (int i = 0; i < m_LocalHighscores.Length; i++)
             {
                 System.DateTime date;
                 date = System.DateTime.Now;
                 string dateString;
-                dateString = m_Months[date.Month - 1] + " " + date.Day + ", " + date.Year;
+                dateString = months[date.Month - 1] + " " + date.Day + ", " + date.Year;
                 m_LocalHighscores[i].score = (m_LocalHighscores.Length - i) * 100;
                 m_LocalHighscores[i].date = dateString;
             }
