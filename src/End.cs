@@ -97,8 +97,7 @@ public class End : MonoBehaviour
         // all 25 entries leaves selectionIndex at -1 and nothing is written.
         for (int i = 0; i < m_LocalHighscores.Length; i++)
         {
-            LocalHighscoresContainer local_container = m_LocalHighscores[i];
-            if (local_container.score < score)
+            if (m_LocalHighscores[i].score < score)
             {
                 selectionIndex = i;
                 m_IsNewHighscore = true;
@@ -180,8 +179,8 @@ public class End : MonoBehaviour
     void Update()
     {
         // Set the scaling
-        m_WidthScale = (float)Screen.width / m_PreferredScreenSize.x;
-        m_HeightScale = (float)Screen.height / m_PreferredScreenSize.y;
+        m_WidthScale = Screen.width / m_PreferredScreenSize.x;
+        m_HeightScale = Screen.height / m_PreferredScreenSize.y;
 
         // Font size follows only the height ratio, so text keeps its proportion to the rows, which
         // are also laid out in height units. A preferred height of 1080 on a 540-pixel screen with

@@ -291,8 +291,8 @@ public class Game : MonoBehaviour
     {
         // Scale factors map the 720x1280 layout used in OnGUI onto the current screen. They are
         // recomputed each frame so a resize is picked up.
-        m_WidthScale = (float)Screen.width/(float)m_PreferredScreenSize.x;
-        m_HeightScale = (float)Screen.height/(float)m_PreferredScreenSize.y;
+        m_WidthScale = Screen.width/m_PreferredScreenSize.x;
+        m_HeightScale = Screen.height/m_PreferredScreenSize.y;
 
         switch( m_State )
         {

@@ -144,9 +144,7 @@ public class MainMenu : MonoBehaviour
             PlayerPrefs.SetInt("FirstTimePlaying", 1);
             for (int i = 0; i < m_LocalHighscores.Length; i++)
             {
-                string[] months;
-
-                months = new string[12];
+                string[] months = new string[12];
                 months[0] = "January";
                 months[1] = "February";
                 months[2] = "March";
@@ -160,16 +158,13 @@ public class MainMenu : MonoBehaviour
                 months[10] = "November";
                 months[11] = "December";
 
-                System.DateTime date;
-                date = System.DateTime.Now;
+                System.DateTime date = System.DateTime.Now;
 
-                string dateString;
                 // DateTime.Month runs from 1 to 12, hence the -1 to index the zero-based month
                 // table.
-                dateString = months[date.Month - 1] + " " + date.Day + ", " + date.Year;
-                int defaultScore;
+                string dateString = months[date.Month - 1] + " " + date.Day + ", " + date.Year;
                 // Scores descend by row. With 25 rows, i = 0 gives 2500 and i = 24 gives 100.
-                defaultScore = (m_LocalHighscores.Length - i) * 100;
+                int defaultScore = (m_LocalHighscores.Length - i) * 100;
 
                 // Key format is "<row><_Highscores_><Region><_Date|_Score>", for example
                 // "0_Highscores_Head_Score". LoadHighscores builds the same keys, so both must
@@ -259,8 +254,7 @@ public class MainMenu : MonoBehaviour
             {
                 if (string.Compare(m_HeadBones[i].name, m_HeadBones[j].name, true) < 0)
                 {
-                    Texture2D temp;
-                    temp = m_HeadBones[i];
+                    Texture2D temp = m_HeadBones[i];
                     m_HeadBones[i] = m_HeadBones[j];
                     m_HeadBones[j] = temp;
                     j--;
@@ -275,8 +269,7 @@ public class MainMenu : MonoBehaviour
             {
                 if (string.Compare(m_UpperBones[i].name, m_UpperBones[j].name, true) < 0)
                 {
-                    Texture2D temp;
-                    temp = m_UpperBones[i];
+                    Texture2D temp = m_UpperBones[i];
                     m_UpperBones[i] = m_UpperBones[j];
                     m_UpperBones[j] = temp;
                     j--;
@@ -291,8 +284,7 @@ public class MainMenu : MonoBehaviour
             {
                 if (string.Compare(m_LowerBones[i].name, m_LowerBones[j].name, true) < 0)
                 {
-                    Texture2D temp;
-                    temp = m_LowerBones[i];
+                    Texture2D temp = m_LowerBones[i];
                     m_LowerBones[i] = m_LowerBones[j];
                     m_LowerBones[j] = temp;
                     j--;
@@ -323,8 +315,7 @@ public class MainMenu : MonoBehaviour
             {
                 if (string.Compare(m_AllBones[counter].name, m_AllBones[i].name, true) < 0)
                 {
-                    Texture2D temp;
-                    temp = m_AllBones[counter];
+                    Texture2D temp = m_AllBones[counter];
                     m_AllBones[counter] = m_AllBones[i];
                     m_AllBones[i] = temp;
                     i--;
@@ -1090,13 +1081,10 @@ public class MainMenu : MonoBehaviour
     {
         try
         {
-            string line;
-            StreamReader reader = new StreamReader(_Filename, System.Text.Encoding.Default);
-
-            using (reader)
+            using (StreamReader reader = new StreamReader(_Filename, System.Text.Encoding.Default))
             {
                 int index = 0;
-                line = reader.ReadLine();
+                string line = reader.ReadLine();
                 if (line != null)
                 {
                     // "\t"[0] is the tab character, used for Split's char overload.
@@ -1106,7 +1094,7 @@ public class MainMenu : MonoBehaviour
                         LocalHighscoresContainer temp;
                         for (int i = 0; i < tokens.Length - 1; i += 2)
                         {
-                            temp.score = int.Parse(tokens[i + 0]);
+                            temp.score = int.Parse(tokens[i]);
                             temp.date = tokens[i + 1];
 
                             m_LocalHighscores[index] = temp;
@@ -1121,9 +1109,7 @@ public class MainMenu : MonoBehaviour
         catch (System.Exception)
         {
             Debug.Log("Some shit broke");
-            string[] months;
-
-            months = new string[12];
+            string[] months = new string[12];
             months[0] = "January";
             months[1] = "February";
             months[2] = "March";
@@ -1139,20 +1125,16 @@ public class MainMenu : MonoBehaviour
 
             for (int i = 0; i < m_LocalHighscores.Length; i++)
             {
-                System.DateTime date;
-                date = System.DateTime.Now;
-                string dateString;
-                dateString = months[date.Month - 1] + " " + date.Day + ", " + date.Year;
+                System.DateTime date = System.DateTime.Now;
+                string dateString = months[date.Month - 1] + " " + date.Day + ", " + date.Year;
                 m_LocalHighscores[i].score = (m_LocalHighscores.Length - i) * 100;
                 m_LocalHighscores[i].date = dateString;
             }
 
-            string defaultHighscores;
-            defaultHighscores = string.Empty;
+            string defaultHighscores = string.Empty;
             for (int i = 0; i < m_LocalHighscores.Length; i++)
             {
-                string temp = defaultHighscores;
-                defaultHighscores = temp + m_LocalHighscores[i].score.ToString() + '\t' + m_LocalHighscores[i].date + '\t';
+                defaultHighscores += m_LocalHighscores[i].score.ToString() + '\t' + m_LocalHighscores[i].date + '\t';
             }
 
             // CreateDirectory must run before WriteAllText, because WriteAllText does not create
